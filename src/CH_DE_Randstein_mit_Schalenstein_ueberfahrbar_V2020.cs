@@ -19,8 +19,7 @@ namespace Subassembly
 		/// <summary>
 		/// Runs once per AppDomain. The helper DLL is rebuilt when it is missing, or when the
 		/// template next to the host executable is newer. If the DLL exists but the template does
-		/// not, the constructor returns early without loading anything, so every wrapper call then
-		/// fails on a null MethodInfo.
+		/// not, the existing DLL is loaded as it is.
 		/// </summary>
 		static CH_DE_Randstein_mit_Schalenstein_ueberfahrbar_V2020()
 		{
@@ -44,10 +43,6 @@ namespace Subassembly
 				// load.
 				if (File.GetLastWriteTime(proxyDllPath) < File.GetLastWriteTime(templatePath))
 					recompile = true;
-			}
-			else
-			{
-				return;
 			}
 			if (recompile)
 			{
