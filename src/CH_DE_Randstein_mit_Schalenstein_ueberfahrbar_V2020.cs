@@ -63,8 +63,8 @@ namespace Subassembly
 		}
 
 		/// <summary>
-		/// Any failure here is swallowed and the fields stay null, so the fault only shows later as
-		/// a NullReferenceException in Draw or the queries.
+		/// A failure to load the proxy is thrown on with its cause, like a compile error, and
+		/// reaches callers as a TypeInitializationException.
 		/// </summary>
 		private static void InitializeMethods(string dllFile)
 		{
@@ -80,8 +80,9 @@ namespace Subassembly
 				_GetOutputParametersMethod = proxyType.GetMethod("GetOutputParameters");
 				_subassemblyProxy = Activator.CreateInstance(proxyType);
 			}
-			catch (Exception)
+			catch (Exception ex)
 			{
+				throw new ApplicationException("Failed to load the proxy from " + dllFile + "!", ex);
 			}
 		}
 
